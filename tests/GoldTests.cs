@@ -1,0 +1,29 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class GoldTests
+{
+    [Fact]
+    public void SavedGoldIsRestoredAndAddGoldSavesAndShowsIt()
+    {
+        Host.Reset();
+        PlayerPrefs.SetInt("Gold", 1000);
+        Text goldText = null;
+        SceneManager.sceneLoaded += (scene, mode) =>
+        {
+            goldText = new GameObject("Gold") { tag = "GoldTextField" }.AddComponent<Text>();
+            new GameObject("GameManager").AddComponent<CG_GameManager>();
+        };
+        SceneManager.LoadScene(1);
+        Assert.Equal(1000, CG_GameManager.Instance.Gold);
+        Assert.Equal("1000", goldText.text);
+
+        CG_GameManager.Instance.AddGold(-300);
+        Assert.Equal(700, PlayerPrefs.GetInt("Gold"));
+        Assert.Equal("700", goldText.text);
+    }
+}
