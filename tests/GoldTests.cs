@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -12,13 +11,8 @@ public class GoldTests
     {
         Host.Reset();
         PlayerPrefs.SetInt("Gold", 1000);
-        Text goldText = null;
-        SceneManager.sceneLoaded += (scene, mode) =>
-        {
-            goldText = new GameObject("Gold") { tag = "GoldTextField" }.AddComponent<Text>();
-            new GameObject("GameManager").AddComponent<CG_GameManager>();
-        };
-        SceneManager.LoadScene(1);
+        Scenes.Open(1);
+        var goldText = GameObject.FindGameObjectWithTag("GoldTextField").GetComponent<Text>();
         Assert.Equal(1000, CG_GameManager.Instance.Gold);
         Assert.Equal("1000", goldText.text);
 

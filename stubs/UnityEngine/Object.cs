@@ -45,8 +45,10 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object o) =>
             ((o as GameObject) ?? ((Component)o).gameObject).transform.root.gameObject.kept = true;
 
-        public static T FindObjectOfType<T>() where T : Object =>
-            Host.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).FirstOrDefault();
+        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
+
+        public static T[] FindObjectsOfType<T>() where T : Object =>
+            Host.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
     }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
