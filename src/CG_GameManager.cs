@@ -30,10 +30,10 @@ public class CG_GameManager : MonoBehaviour
     }
     void GetIapPreviousGame()
     {
-        // Any "Gold" value already saved is overwritten, not added to.
+        // The coins banked by runs are added to the "Gold" already saved.
         if (PlayerPrefs.GetInt("PlayerCoins") > 0)
         {
-            PlayerPrefs.SetInt("Gold", PlayerPrefs.GetInt("PlayerCoins"));
+            PlayerPrefs.SetInt("Gold", PlayerPrefs.GetInt("Gold") + PlayerPrefs.GetInt("PlayerCoins"));
             PlayerPrefs.SetInt("PlayerCoins", 0);
         }
     }

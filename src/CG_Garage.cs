@@ -194,19 +194,19 @@ public class CG_Garage : MonoBehaviour
                 TrySelectCustomizable(array, ID);
 
 
-                // Which menu is open decides the event text; the value logged is SelectedVehicle,
-                // not ID.
+                // Which menu is open decides the kind in the event text; the value logged is the
+                // bought item's ID.
                 if (CG_MainMenu.Instance.MENU_Weapons.activeSelf)
                 {
-                    FirebaseAnalytics.LogEvent("Shop", new Parameter[] { new Parameter("Garage", "Bought vehicle " + SelectedVehicle) });
+                    FirebaseAnalytics.LogEvent("Shop", new Parameter[] { new Parameter("Garage", "Bought weapon " + ID) });
                 }
                 if (CG_MainMenu.Instance.MENU_Boosts.activeSelf)
                 {
-                    FirebaseAnalytics.LogEvent("Shop", new Parameter[] { new Parameter("Garage", "Bought boost " + SelectedVehicle) });
+                    FirebaseAnalytics.LogEvent("Shop", new Parameter[] { new Parameter("Garage", "Bought boost " + ID) });
                 }
                 if (CG_MainMenu.Instance.MENU_Characters.activeSelf)
                 {
-                    FirebaseAnalytics.LogEvent("Shop", new Parameter[] { new Parameter("Garage", "Bought character " + SelectedVehicle) });
+                    FirebaseAnalytics.LogEvent("Shop", new Parameter[] { new Parameter("Garage", "Bought character " + ID) });
                 }
             }
             else

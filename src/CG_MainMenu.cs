@@ -160,12 +160,9 @@ public class CG_MainMenu : MonoBehaviour
         AnimateMenu(MENU_Characters);
     }
 
-    /// <summary>
-    /// NewestMenu is not updated, so a pending delayed close from an earlier switch can still
-    /// disable the previous newest menu.
-    /// </summary>
     public void ShowMENU_Settings()
     {
+        NewestMenu = MENU_Settings;
         CloseAllMenus(false);
         MENU_Settings.SetActive(true);
     }
