@@ -103,7 +103,10 @@ public static class Scenes
         Make<TCS_Viewport>("Viewport", hud).PointsText = Make<Text>("Points", hud);
         Make<HitText>("HitText", hud).Label = Make<Text>("HitLabel", hud);
         Make<BoxCollider>("Ground", null, 0, -0.5f, 0).size = new Vector3(1000, 1, 100000);
-        Trigger("DeadZone", null, 0, -20, 0).size = new Vector3(1000, 1, 100000);
+        var deadZone = Trigger("DeadZone", null, 0, -20, 0);
+        deadZone.size = new Vector3(1000, 1, 100000);
+        deadZone.gameObject.AddComponent<MeshRenderer>();
+        deadZone.gameObject.AddComponent<DisableRenderer>();
         Trigger("MagicBox", null, 0, 1, 2000);
 
         var player = Make("Player", null, 0, 5, 0);
@@ -113,6 +116,7 @@ public static class Scenes
         var wheel = Make<WheelCollider>("Wheel", player.transform, 0, -0.4f, 1.2f);
         wheel.radius = 0.35f;
         wheel.suspensionDistance = 0.2f;
+        Make<TCS_ProjectorRotation>("ShadowProjector", player.transform, 0, 3, 0);
         var driver = player.AddComponent<TCS_PlayerHandler>();
         driver.RocketSpawn = Make("RocketSpawn", player.transform, 0, 0.5f, 2.5f).transform;
         driver.ArrowPointers = new[] { Make("Arrow0", player.transform, 0, 2, 0).transform, Make("Arrow1", player.transform, 0, 2, 0).transform };

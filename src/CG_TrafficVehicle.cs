@@ -55,6 +55,7 @@ public class CG_TrafficVehicle : MonoBehaviour
 
     public void DestroyVehicle()
     {
+        Destroyed = true;
         DisableVehicle();
         // Int Range excludes the max, so the trigger is "Destroy_1" or "Destroy_2".
         Ani.SetTrigger("Destroy_" + Random.Range(1, 3));

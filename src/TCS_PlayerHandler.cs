@@ -207,6 +207,11 @@ public class TCS_PlayerHandler : MonoBehaviour
 
     void EnergyConsumption()
     {
+        totalEnergy -= energyConsumption * Time.deltaTime;
+        if (totalEnergy < 0f)
+        {
+            totalEnergy = 0f;
+        }
     }
 
     void OnTriggerEnter(Collider col)
