@@ -17,6 +17,9 @@ public class FirebaseHandler : MonoBehaviour
 
     public void Start()
     {
+        FirebaseMessaging.TokenReceived += OnTokenReceived;
+        FirebaseMessaging.MessageReceived += OnMessageReceived;
+
         System.Collections.Generic.Dictionary<string, object> defaults =
         new System.Collections.Generic.Dictionary<string, object>();
 
@@ -90,18 +93,17 @@ public class FirebaseHandler : MonoBehaviour
     {
         var Key = string.Empty;
         var value = string.Empty;
-        // Logged before the loop, so Key and value are still empty in this event.
-        FirebaseAnalytics.LogEvent("notification_gifts", new Parameter[]{
-                          new Parameter("key_value",  Key + " " + value)});
         foreach (KeyValuePair<string, string> pair in e.Message.Data)
         {
             Debug.Log("Data: " + pair.Key.ToString() + pair.Value.ToString());
             Key = pair.Key.ToString();
             value = pair.Value.ToString();
+            FirebaseAnalytics.LogEvent("notification_gifts", new Parameter[]{
+                          new Parameter("key_value",  Key + " " + value)});
             switch (Key)
             {
                 case "pushnot_freegold":
-
+                    CG_GameManager.Instance.AddGold(int.Parse(value));
                     break;
             }
 

@@ -42,7 +42,8 @@ namespace Firebase.RemoteConfig
             lock (activeValues)
             {
                 var server = ServerValues;
-                fetched = server == null ? null : new Dictionary<string, string>(server);
+                // A failed fetch leaves what an earlier one fetched waiting for activation.
+                if (server != null) fetched = new Dictionary<string, string>(server);
                 Info = new ConfigInfo
                 {
                     LastFetchStatus = server == null ? LastFetchStatus.Failure : LastFetchStatus.Success,
