@@ -19,26 +19,20 @@ public class WeaponsAndPowerUps : MonoBehaviour
 
     public void ActivatePowerUp_DoubleSpeed()
     {
-        StartCoroutine(DoubleSpeed());
+        StartCoroutine(PowerUp(On => Power_DoubleSpeed = On));
     }
 
     public void ActivatePowerUp_DoubleDamage()
     {
-        StartCoroutine(DoubleDamage());
+        StartCoroutine(PowerUp(On => Power_DoubleDamage = On));
     }
 
-    IEnumerator DoubleSpeed()
+    // Switches the power-up on for PowerUpDuration seconds, then off.
+    IEnumerator PowerUp(System.Action<bool> SetPower)
     {
-        Power_DoubleSpeed = true;
+        SetPower(true);
         yield return new WaitForSeconds(PowerUpDuration);
-        Power_DoubleSpeed = false;
-    }
-
-    IEnumerator DoubleDamage()
-    {
-        Power_DoubleDamage = true;
-        yield return new WaitForSeconds(PowerUpDuration);
-        Power_DoubleDamage = false;
+        SetPower(false);
     }
 
     /// <summary>

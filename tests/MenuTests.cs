@@ -92,13 +92,18 @@ public class MenuTests
         Assert.Equal(("Roadster", "Select", ""), (Garage.VehicleTitle.text, Garage.BuyOrSelect.text, Garage.Price.text));
     }
 
-    [Fact]
-    public void AffordableVehicleIsBoughtAndSelected()
+    static void TryTheSecondVehicle(int gold)
     {
-        OpenMenu(1000);
+        OpenMenu(gold);
         Menu.ShowMENU_Garage();
         Garage.SwitchVehicle(1);
         Garage.TrySelectVehicle();
+    }
+
+    [Fact]
+    public void AffordableVehicleIsBoughtAndSelected()
+    {
+        TryTheSecondVehicle(1000);
         Assert.Equal(500, PlayerPrefs.GetInt("Gold"));
         Assert.Equal(1, PlayerPrefs.GetInt("OwnedCarIndex1"));
         Assert.Equal(1, PlayerPrefs.GetInt("SelectedVehicleIndex"));
@@ -109,10 +114,7 @@ public class MenuTests
     [Fact]
     public void VehicleShortOfGoldIsRefusedAndOpensTheShop()
     {
-        OpenMenu(100);
-        Menu.ShowMENU_Garage();
-        Garage.SwitchVehicle(1);
-        Garage.TrySelectVehicle();
+        TryTheSecondVehicle(100);
         Assert.Equal(100, PlayerPrefs.GetInt("Gold"));
         Assert.Equal(0, PlayerPrefs.GetInt("OwnedCarIndex1"));
         Assert.Equal(0, PlayerPrefs.GetInt("SelectedVehicleIndex"));

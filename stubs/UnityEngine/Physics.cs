@@ -34,7 +34,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point;
-        public float distance;
         public Collider collider;
         public Transform transform => collider.transform;
     }
@@ -93,7 +92,7 @@ namespace UnityEngine
                 if (enter > 0 && enter <= exit && enter <= best)
                 {
                     best = enter;
-                    hit = new RaycastHit { point = origin + direction * enter, distance = enter, collider = box };
+                    hit = new RaycastHit { point = origin + direction * enter, collider = box };
                 }
             }
             return hit.collider != null;
