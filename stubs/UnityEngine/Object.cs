@@ -238,7 +238,7 @@ namespace UnityEngine
                 foreach (var b in Live().Where(b => !b.started).ToList())
                     if (b.live) { b.started = true; b.Call("Start"); }
                 foreach (var b in Live()) if (b.live) b.Call("FixedUpdate");
-                foreach (var body in objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()).ToList())
+                foreach (var body in Object.FindObjectsOfType<Rigidbody>())
                     if (!body.isKinematic) body.transform.position += body.velocity * Time.fixedDeltaTime;
                 foreach (var b in Live()) if (b.live && b.started) b.Call("Update");
                 foreach (var b in Live().OfType<MonoBehaviour>()) b.RunCoroutines();
@@ -256,8 +256,7 @@ namespace UnityEngine
             }
         }
 
-        static List<Behaviour> Live() =>
-            objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Behaviour>()).Where(b => b.live).ToList();
+        static List<Behaviour> Live() => Object.FindObjectsOfType<Behaviour>().Where(b => b.live).ToList();
 
         /// <summary>Drops every object and all saved and stand-in state, as a fresh start of the game.</summary>
         public static void Reset()

@@ -2,7 +2,6 @@
 // frame; rays hit box colliders; contacts are not simulated, the host sends OnTriggerEnter and
 // OnCollisionEnter. A plain replacement; not Unity's code.
 using System;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -70,7 +69,7 @@ namespace UnityEngine
             hit = default;
             direction = direction.normalized;
             float best = maxDistance;
-            foreach (var box in Host.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<BoxCollider>()))
+            foreach (var box in Object.FindObjectsOfType<BoxCollider>())
             {
                 if (!box.enabled) continue;
                 // An affine map keeps the ray's parameter, so the slab test runs in the box's own space.
