@@ -393,12 +393,13 @@ public class TCS_PlayerHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// Adds this run's coins to the saved total.
+    /// Adds this run's coins to the saved total, once: a re-enabled car starts counting from zero.
     /// </summary>
     void OnDisable()
     {
         int savedCoins = PlayerPrefs.GetInt("PlayerCoins");
         PlayerPrefs.SetInt("PlayerCoins", savedCoins + totalCoins);
+        totalCoins = 0;
     }
 
     void OnCollisionEnter(Collision col)
