@@ -35,7 +35,7 @@ public class CG_TrafficVehicle : MonoBehaviour
     void FixedUpdate()
     {
         // Eases toward cruise speed rather than setting it, so collisions still shove the body.
-        Rb.velocity = Vector3.Lerp(Rb.velocity, Tr.forward * UsedSpeed, Time.fixedDeltaTime * 1);
+        Rb.velocity = Vector3.Lerp(Rb.velocity, Tr.forward * UsedSpeed, Time.fixedDeltaTime);
     }
 
     public void DoDamage(int Amount)

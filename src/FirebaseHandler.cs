@@ -20,8 +20,8 @@ public class FirebaseHandler : MonoBehaviour
         FirebaseMessaging.TokenReceived += OnTokenReceived;
         FirebaseMessaging.MessageReceived += OnMessageReceived;
 
-        System.Collections.Generic.Dictionary<string, object> defaults =
-        new System.Collections.Generic.Dictionary<string, object>();
+        Dictionary<string, object> defaults =
+        new Dictionary<string, object>();
 
         // These are the values that are used if we haven't fetched data from the
         // service yet, or if we ask for values that the service doesn't have:
@@ -95,9 +95,9 @@ public class FirebaseHandler : MonoBehaviour
         var value = string.Empty;
         foreach (KeyValuePair<string, string> pair in e.Message.Data)
         {
-            Debug.Log("Data: " + pair.Key.ToString() + pair.Value.ToString());
-            Key = pair.Key.ToString();
-            value = pair.Value.ToString();
+            Debug.Log("Data: " + pair.Key + pair.Value);
+            Key = pair.Key;
+            value = pair.Value;
             FirebaseAnalytics.LogEvent("notification_gifts", new Parameter[]{
                           new Parameter("key_value",  Key + " " + value)});
             switch (Key)

@@ -130,8 +130,8 @@ public class TCS_PlayerHandler : MonoBehaviour
                 {
                     if (overSpeedCoins != 0)
                     {
-                        totalCoins += Mathf.CeilToInt(overSpeedCoins);
-                        TCS_Viewport.Instance.ShowPoints(Mathf.CeilToInt(overSpeedCoins));
+                        totalCoins += overSpeedCoins;
+                        TCS_Viewport.Instance.ShowPoints(overSpeedCoins);
                         overSpeedCoins = 0;
                         overSpeedCoinsFloat = 0f;
                     }
@@ -151,8 +151,8 @@ public class TCS_PlayerHandler : MonoBehaviour
                 {
                     if (overSpeedCoins != 0)
                     {
-                        totalCoins += Mathf.CeilToInt(overSpeedCoins);
-                        TCS_Viewport.Instance.ShowPoints(Mathf.CeilToInt(overSpeedCoins));
+                        totalCoins += overSpeedCoins;
+                        TCS_Viewport.Instance.ShowPoints(overSpeedCoins);
                         overSpeedCoins = 0;
                         overSpeedCoinsFloat = 0f;
                     }
@@ -478,7 +478,7 @@ public class TCS_PlayerHandler : MonoBehaviour
             if (col.gameObject.layer == LayerMask.NameToLayer("TrafficCar"))
             {
                 // Pending overspeed coins are banked before the run ends so they are not lost.
-                totalCoins += Mathf.CeilToInt(overSpeedCoins);
+                totalCoins += overSpeedCoins;
                 overSpeedCoins = 0;
                 overSpeedCoinsFloat = 0f;
                 gameObject.SendMessage("DisableController", SendMessageOptions.DontRequireReceiver);
@@ -526,7 +526,7 @@ public class TCS_PlayerHandler : MonoBehaviour
         RaycastHit hit;
         if (Physics.Raycast(wheelCollider.transform.position, -Vector3.up, out hit, 10f))
         {
-            transform.position = new Vector3(transform.position.x, hit.point.y + startingDistance + wheelCollider.radius / 1.0f + wheelCollider.suspensionDistance / 2f, transform.position.z);
+            transform.position = new Vector3(transform.position.x, hit.point.y + startingDistance + wheelCollider.radius + wheelCollider.suspensionDistance / 2f, transform.position.z);
         }
     }
 
@@ -548,9 +548,8 @@ public class TCS_PlayerHandler : MonoBehaviour
 
         if (Healthbar == null || HealthbarSlider == null) return;
 
-        var temp = PlayerHealth;
         // Health as a fraction of starting health, so 25 of 50 gives 0.5.
-        HealthbarSlider.value = temp / (StartingHealth);
+        HealthbarSlider.value = PlayerHealth / StartingHealth;
     }
 
     /// <summary>
