@@ -46,10 +46,10 @@ public class MoveToScene : MonoBehaviour
             LoadingScreen.SetActive(true);
 
         SceneID = ID;
-        StartCoroutine(go());
+        StartCoroutine(LoadScene());
     }
 
-    IEnumerator go()
+    IEnumerator LoadScene()
     {
         loadingText.text = "LOADING...";
         sceneAO = SceneManager.LoadSceneAsync(SceneID);
