@@ -175,7 +175,7 @@ public class MenuTests
         var player = UnityEngine.Object.FindObjectOfType<TCS_PlayerHandler>();
         var coins = CG_PoolManager.Instance.Pool_Items.First(i => i.CompareTag("HundredCoins"));
         player.gameObject.SendMessage("OnTriggerEnter", coins.GetComponent<Collider>());
-        // A revived car is disabled and enabled again; its coins are banked only once.
+        // A car disabled and enabled again banks its coins only once.
         player.gameObject.SetActive(false);
         player.gameObject.SetActive(true);
         Scenes.Open(1);
